@@ -1,4 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Threading;
+using HtmlAgilityPack;
 
 namespace website_spelling_checker
 {
@@ -59,5 +63,74 @@ namespace website_spelling_checker
 
         public bool didErrorOccur;
 
+    }
+
+    /// <summary>
+    /// Checks one page for a crawl worker: downloads it, collects its same-host links and spell
+    /// checks it.
+    /// </summary>
+    public class Checker
+    {
+        public URLCheckResultObject PerformCheckOnURL(URLsToCheckObject URLToCheck, dynamic mainWindow)
+        {
+            URLCheckResultObject result = new URLCheckResultObject() { URLAddress = URLToCheck.URLAddress, Host = URLToCheck.Host };
+
+            // The delay between requests set in Crawl settings.
+            Thread.Sleep(Properties.Settings.Default.RequestDelayCount);
+
+            string html;
+            string contentType;
+            try
+            {
+                using (var client = new WebClient())
+                {
+                    html = client.DownloadString(URLToCheck.URLAddress);
+                    contentType = client.ResponseHeaders[HttpResponseHeader.ContentType];
+                }
+            }
+            catch (Exception)
+            {
+                // Several workers count at once.
+                result.didErrorOccur = true;
+                Interlocked.Increment(ref DataHolder.PagesWithDownloadErrors);
+                return result;
+            }
+
+            // Only HTML pages have links and text to check; anything else is no error.
+            if (contentType == null || !contentType.ToLower().Contains("text/html"))
+            {
+                return result;
+            }
+
+            HtmlDocument doc = new HtmlDocument();
+            doc.LoadHtml(html);
+            HtmlNodeCollection linkNodesFound = doc.DocumentNode.SelectNodes("//a[@href]");
+            if (linkNodesFound != null)
+            {
+                Uri pageAddress = new Uri(URLToCheck.URLAddress);
+                foreach (var link in linkNodesFound)
+                {
+                    // Relative links are resolved against the page; only http and https links on
+                    // the crawled host are kept, without their #fragment.
+                    if (!Uri.TryCreate(pageAddress, HtmlEntity.DeEntitize(link.GetAttributeValue("href", "")), out Uri destination))
+                    {
+                        continue;
+                    }
+                    if ((destination.Scheme != Uri.UriSchemeHttp && destination.Scheme != Uri.UriSchemeHttps) || destination.Host != URLToCheck.Host)
+                    {
+                        continue;
+                    }
+                    result.NewListOFURLSToCheck.Add(new LinkObject()
+                    {
+                        sourceURL = URLToCheck.URLAddress,
+                        destinationURL = destination.GetLeftPart(UriPartial.Query),
+                        anchorText = link.InnerText
+                    });
+                }
+            }
+
+            result.SpellingResult = new SpellChecker().PerformSpellingCheckOnHTML(html, URLToCheck.URLAddress);
+            return result;
+        }
     }
 }

@@ -1,6 +1,6 @@
 using System.Windows;
 
-namespace sitemap_maker
+namespace website_spelling_checker
 {
     /// <summary>
     /// Interaction logic for App.xaml
