@@ -34,8 +34,8 @@ namespace website_spelling_checker
         public bool EndOfSecondaryCheck = false;
         public bool LoadedMainWindow = true;
         /// <summary>
-        /// Incremented by several worker tasks without a lock, so the count and the page IDs taken
-        /// from it are not guaranteed unique under concurrency.
+        /// Incremented by several worker tasks with Interlocked, so the count and the page IDs
+        /// taken from it stay unique under concurrency.
         /// </summary>
         public int PagesCrawledCounter = 0;
         public MainWindow()
@@ -176,6 +176,7 @@ namespace website_spelling_checker
             ConcurrentBag<string> URlsWeKnownAbout = new ConcurrentBag<string>();
             //reset some proper ties to 0,
             EndOfCheck = false;
+            Logger.LoggerOn = true;
             ResultsGrid.Items.Clear();
             PagesCrawledCounter = 0;
             DataHolder.PagesWithDownloadErrors = 0;
@@ -306,6 +307,7 @@ namespace website_spelling_checker
                                          // that as "nothing queued yet".
                                          URLToCrawl = UrlsToCrawl.First();
                                          UrlsToCrawl.RemoveAt(0);
+                                         SemiBigCounter = 0;
 
 
                                      }
@@ -332,10 +334,9 @@ namespace website_spelling_checker
 
 
                                  //check any new URLS coming in
-                                 PagesCrawledCounter = PagesCrawledCounter + 1;
                                  // Each page gets the running count at the time it finished, so
                                  // IDs follow completion order, not discovery order.
-                                 result.URLID = PagesCrawledCounter;
+                                 result.URLID = Interlocked.Increment(ref PagesCrawledCounter);
                                  if (result.NewListOFURLSToCheck != null)
                                  {
                                      foreach (LinkObject NewURLToAdd in result.NewListOFURLSToCheck)
@@ -346,14 +347,11 @@ namespace website_spelling_checker
                                              SanitizedURlString = SanitizedURlString.Substring(0, SanitizedURlString.Length - 1);
                                          }
 
-                                         // Contains then Add on the bag is not atomic, so two
-                                         // workers finding the same link at once can both queue
-                                         // it.
-                                         if (!URlsWeKnownAbout.Contains(SanitizedURlString))
+                                         lock (UrlsToCrawl)
                                          {
-                                             URlsWeKnownAbout.Add(SanitizedURlString);
-                                             lock (UrlsToCrawl)
+                                             if (!URlsWeKnownAbout.Contains(SanitizedURlString))
                                              {
+                                                 URlsWeKnownAbout.Add(SanitizedURlString);
                                                  UrlsToCrawl.Add(new URLsToCheckObject() { URLAddress = SanitizedURlString, Host = host });
                                              }
                                          }
@@ -450,9 +448,9 @@ namespace website_spelling_checker
                     {
                         TimeSpan t = DateTime.UtcNow - WhenStarted;
 
-                        // Only the hours component is shown, so a run past 24 hours wraps; e.g. 1
-                        // day 2 h 5 min 9 s shows 02:05:09.
-                        string FormattedHours = t.Hours.ToString();
+                        // The total hours are shown, so a run past 24 hours does not wrap; e.g. 1
+                        // day 2 h 5 min 9 s shows 26:05:09.
+                        string FormattedHours = ((int)t.TotalHours).ToString();
                         string FormattedMinutes = t.Minutes.ToString();
                         string FormattedSeconds = t.Seconds.ToString();
 
@@ -498,13 +496,13 @@ namespace website_spelling_checker
                 return;
             }
 
-            // Only the header is quoted; values are written raw, so a comma inside a URL or word
-            // would shift the columns.
+            // Every value is quoted like the header, so a comma inside a URL or word does not
+            // shift the columns.
             string CSV = "\"ID\",\"URL\",\"Type of Problem\",\"Incorrect Spelling\",\"Correct Spelling\"\r\n";
             // Rows are exported in grid order, which is newest first.
             foreach (SpellingProblem item in ResultsGrid.Items)
             {
-                CSV = CSV + (item.SpellingProblemId.ToString() + "," + item.UrlOfProblem + "," + item.typeOfProblem + "," + item.incorrectSpelling + "," + item.correctSpelling + "\r\n");
+                CSV = CSV + ("\"" + item.SpellingProblemId.ToString() + "\",\"" + item.UrlOfProblem + "\",\"" + item.typeOfProblem + "\",\"" + item.incorrectSpelling + "\",\"" + item.correctSpelling + "\"\r\n");
             }
 
 

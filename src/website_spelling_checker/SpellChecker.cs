@@ -6,6 +6,8 @@ namespace website_spelling_checker
 {
     class SpellChecker
     {
+        private static readonly char[] WordSeparators = { ' ', ',', '!', '?', ';', ':', '(', ')', '"' };
+
         /// <summary>
         /// Scans one page and returns its findings: American-only forms, British-only forms and
         /// common misspellings, each tied to its sentence and the given URL.
@@ -56,8 +58,9 @@ namespace website_spelling_checker
                     return URLSpellingResultObject;
                 }
 
-                // Remove extra line breaks in text and convert to lower case
-                htmlTextToCheck = htmlTextToCheck.ToLower().Replace("\n", "").Replace("\r", "");
+                // Line breaks become spaces, so words either side of one stay apart; convert to
+                // lower case
+                htmlTextToCheck = htmlTextToCheck.ToLower().Replace("\n", " ").Replace("\r", "");
                 // Each piece between periods becomes the surroundingText reported with a finding.
                 string[] textOfInterest = htmlTextToCheck.Split(new[] { ".", Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
 
@@ -71,9 +74,9 @@ namespace website_spelling_checker
                         {
                             foreach (var sentences in textOfInterest)
                             {
-                                // Tokens are split on spaces and commas only, so a word followed
-                                // by other punctuation, such as "colour!", does not match.
-                                foreach (var wordToCheck in sentences.Split(new[] { ' ', ',' }))
+                                // Tokens are split on spaces, commas and the punctuation that can
+                                // follow or wrap a word, so "colour!" or "(colour)" matches.
+                                foreach (var wordToCheck in sentences.Split(WordSeparators))
                                 {
                                     if (wordToCheck.ToLower().Trim() == word.ToLower().Trim())
                                     {
@@ -104,7 +107,7 @@ namespace website_spelling_checker
                         {
                             foreach (var sentences in textOfInterest)
                             {
-                                foreach (var wordToCheck in sentences.Split(new[] { ' ', ',' }))
+                                foreach (var wordToCheck in sentences.Split(WordSeparators))
                                 {
                                     if (wordToCheck.ToLower().Trim() == word.ToLower().Trim())
                                     {
@@ -140,7 +143,7 @@ namespace website_spelling_checker
                         {
                             foreach (var sentences in textOfInterest)
                             {
-                                foreach (var wordToCheck in sentences.Split(new[] { ' ', ',' }))
+                                foreach (var wordToCheck in sentences.Split(WordSeparators))
                                 {
                                     if (wordToCheck.ToLower().Trim() == incorrectSpelling.ToLower().Trim())
                                     {
