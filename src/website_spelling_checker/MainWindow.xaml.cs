@@ -161,6 +161,7 @@ namespace website_spelling_checker
             }
             catch (Exception)
             {
+                new ShowErrors(this, new List<string>() { "The link could not be opened in a browser" });
             }
         }
 
@@ -268,6 +269,8 @@ namespace website_spelling_checker
 
 
                      List<Task> MembasePromptTaskList = new List<Task>();
+                     // Workers holding a page; they may still queue new links.
+                     int WorkersBusy = 0;
 
 
                      // One long-running worker per configured concurrent request; each pulls from
@@ -278,8 +281,8 @@ namespace website_spelling_checker
                          {
 
                              // Counts consecutive empty polls: after 6 misses 500 ms apart (about
-                             // 3 seconds with nothing queued) the worker exits, which is how a
-                             // crawl ends normally.
+                             // 3 seconds with nothing queued), once no worker holds a page, the
+                             // worker exits, which is how a crawl ends normally.
                              int SemiBigCounter = 0;
                              while (true)
                              {
@@ -308,13 +311,14 @@ namespace website_spelling_checker
                                          URLToCrawl = UrlsToCrawl.First();
                                          UrlsToCrawl.RemoveAt(0);
                                          SemiBigCounter = 0;
+                                         Interlocked.Increment(ref WorkersBusy);
 
 
                                      }
                                      catch
                                      {
 
-                                         if (SemiBigCounter >= 6)
+                                         if (SemiBigCounter >= 6 && WorkersBusy == 0)
                                          {
                                              break;
                                          }
@@ -357,6 +361,7 @@ namespace website_spelling_checker
                                          }
                                      }
                                  }
+                                 Interlocked.Decrement(ref WorkersBusy);
 
 
                                  //deal with spelling problems
@@ -496,21 +501,20 @@ namespace website_spelling_checker
                 return;
             }
 
-            // Every value is quoted like the header, so a comma inside a URL or word does not
-            // shift the columns.
+            // Every value is quoted like the header, with any quote inside it doubled, so a comma
+            // or quote inside a URL or word does not shift the columns.
             string CSV = "\"ID\",\"URL\",\"Type of Problem\",\"Incorrect Spelling\",\"Correct Spelling\"\r\n";
             // Rows are exported in grid order, which is newest first.
             foreach (SpellingProblem item in ResultsGrid.Items)
             {
-                CSV = CSV + ("\"" + item.SpellingProblemId.ToString() + "\",\"" + item.UrlOfProblem + "\",\"" + item.typeOfProblem + "\",\"" + item.incorrectSpelling + "\",\"" + item.correctSpelling + "\"\r\n");
+                CSV = CSV + ("\"" + item.SpellingProblemId.ToString() + "\",\"" + item.UrlOfProblem.Replace("\"", "\"\"") + "\",\"" + item.typeOfProblem + "\",\"" + item.incorrectSpelling.Replace("\"", "\"\"") + "\",\"" + item.correctSpelling.Replace("\"", "\"\"") + "\"\r\n");
             }
 
 
             var saveFileDialog = new Microsoft.Win32.SaveFileDialog();
             saveFileDialog.FileName = "Results";
             saveFileDialog.DefaultExt = ".csv";
-            // The pattern "*csv" has no dot, so it also matches names that merely end in "csv".
-            saveFileDialog.Filter = "Comma Separated Values (.csv)|*csv";
+            saveFileDialog.Filter = "Comma Separated Values (.csv)|*.csv";
 
 
             if (saveFileDialog.ShowDialog() == true)

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using HtmlAgilityPack;
 
 namespace website_spelling_checker
@@ -31,6 +32,11 @@ namespace website_spelling_checker
                     OptionFixNestedTags = true
                 };
                 doc.LoadHtml(htmlToCheck);
+                // A <br> becomes a space, so the words either side of it stay apart in the text.
+                foreach (var lineBreak in doc.DocumentNode.Descendants("br").ToList())
+                {
+                    lineBreak.ParentNode.ReplaceChild(doc.CreateTextNode(" "), lineBreak);
+                }
                 HtmlNodeCollection htmlParagraphNodesFound = doc.DocumentNode.SelectNodes("//p");
 
                 // Paragraph mode only applies when the page has at least one p tag. A page without
@@ -58,9 +64,9 @@ namespace website_spelling_checker
                     return URLSpellingResultObject;
                 }
 
-                // Line breaks become spaces, so words either side of one stay apart; convert to
-                // lower case
-                htmlTextToCheck = htmlTextToCheck.ToLower().Replace("\n", " ").Replace("\r", "");
+                // Line breaks (\n, \r\n or a lone \r) become spaces, so words either side of one
+                // stay apart; convert to lower case
+                htmlTextToCheck = htmlTextToCheck.ToLower().Replace("\n", " ").Replace("\r", " ");
                 // Each piece between periods becomes the surroundingText reported with a finding.
                 string[] textOfInterest = htmlTextToCheck.Split(new[] { ".", Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
 
@@ -80,12 +86,12 @@ namespace website_spelling_checker
                                 {
                                     if (wordToCheck.ToLower().Trim() == word.ToLower().Trim())
                                     {
-                                        // The counter is shared across all pages, so ids stay
-                                        // unique for the whole run and start at 1.
-                                        DataHolder.SpellingProblemsFound++;
+                                        // The counter is shared across all pages and workers, so
+                                        // it is taken with Interlocked; ids stay unique for the
+                                        // whole run and start at 1.
                                         URLSpellingResultObject.SpellingMistake.Add(new SpellingProblem()
                                         {
-                                            SpellingProblemId = DataHolder.SpellingProblemsFound,
+                                            SpellingProblemId = Interlocked.Increment(ref DataHolder.SpellingProblemsFound),
                                             correctSpelling = "?",
                                             incorrectSpelling = word,
                                             typeOfProblem = "american",
@@ -111,10 +117,9 @@ namespace website_spelling_checker
                                 {
                                     if (wordToCheck.ToLower().Trim() == word.ToLower().Trim())
                                     {
-                                        DataHolder.SpellingProblemsFound++;
                                         URLSpellingResultObject.SpellingMistake.Add(new SpellingProblem()
                                         {
-                                            SpellingProblemId = DataHolder.SpellingProblemsFound,
+                                            SpellingProblemId = Interlocked.Increment(ref DataHolder.SpellingProblemsFound),
                                             correctSpelling = "?",
                                             incorrectSpelling = word,
                                             typeOfProblem = "english",
@@ -147,10 +152,9 @@ namespace website_spelling_checker
                                 {
                                     if (wordToCheck.ToLower().Trim() == incorrectSpelling.ToLower().Trim())
                                     {
-                                        DataHolder.SpellingProblemsFound++;
                                         URLSpellingResultObject.SpellingMistake.Add(new SpellingProblem()
                                         {
-                                            SpellingProblemId = DataHolder.SpellingProblemsFound,
+                                            SpellingProblemId = Interlocked.Increment(ref DataHolder.SpellingProblemsFound),
                                             correctSpelling = correctSpelling,
                                             incorrectSpelling = incorrectSpelling,
                                             typeOfProblem = "common",

@@ -80,6 +80,8 @@ namespace website_spelling_checker
         {
             Assert.Equal(new[] { "colour", "centre", "honour" }, Found("<p>What colour! Which centre? A (honour) scheme.</p>"));
             Assert.Equal(new[] { "colour" }, Found("<p>the colour\nscheme</p>"));
+            Assert.Equal(new[] { "colour" }, Found("<p>the colour\rscheme</p>"));
+            Assert.Equal(new[] { "colour" }, Found("<p>the colour<br>scheme</p>"));
         }
 
         [Fact]
