@@ -32,11 +32,6 @@ namespace website_spelling_checker
                     OptionFixNestedTags = true
                 };
                 doc.LoadHtml(htmlToCheck);
-                // A <br> becomes a space, so the words either side of it stay apart in the text.
-                foreach (var lineBreak in doc.DocumentNode.Descendants("br").ToList())
-                {
-                    lineBreak.ParentNode.ReplaceChild(doc.CreateTextNode(" "), lineBreak);
-                }
                 HtmlNodeCollection htmlParagraphNodesFound = doc.DocumentNode.SelectNodes("//p");
 
                 // Paragraph mode only applies when the page has at least one p tag. A page without
@@ -44,6 +39,12 @@ namespace website_spelling_checker
                 // off.
                 if (htmlParagraphNodesFound != null && htmlParagraphNodesFound.Count > 0 && Properties.Settings.Default.CheckPTagsOnly)
                 {
+                    // A <br> becomes a space, so the words either side of it stay apart in the
+                    // paragraph text.
+                    foreach (var lineBreak in doc.DocumentNode.Descendants("br").ToList())
+                    {
+                        lineBreak.ParentNode.ReplaceChild(doc.CreateTextNode(" "), lineBreak);
+                    }
                     // Find nodes related to paragraphs <p></p>
                     foreach (var item in htmlParagraphNodesFound)
                     {
