@@ -268,7 +268,7 @@ namespace website_spelling_checker
                      UrlsToCrawl.Add(new URLsToCheckObject() { URLAddress = websiteAddress, Host = host });
 
 
-                     List<Task> MembasePromptTaskList = new List<Task>();
+                     List<Task> CrawlWorkerTaskList = new List<Task>();
                      // Workers holding a page; they may still queue new links.
                      int WorkersBusy = 0;
 
@@ -277,13 +277,13 @@ namespace website_spelling_checker
                      // the shared queue until it stays empty.
                      for (int i = 0; i < Properties.Settings.Default.ConcurrentRequestTaskCount; i++)
                      {
-                         var MembasePromptTask = Task.Factory.StartNew(() =>
+                         var CrawlWorkerTask = Task.Factory.StartNew(() =>
                          {
 
                              // Counts consecutive empty polls: after 6 misses 500 ms apart (about
                              // 3 seconds with nothing queued), once no worker holds a page, the
                              // worker exits, which is how a crawl ends normally.
-                             int SemiBigCounter = 0;
+                             int EmptyPollCounter = 0;
                              while (true)
                              {
 
@@ -310,7 +310,7 @@ namespace website_spelling_checker
                                          // that as "nothing queued yet".
                                          URLToCrawl = UrlsToCrawl.First();
                                          UrlsToCrawl.RemoveAt(0);
-                                         SemiBigCounter = 0;
+                                         EmptyPollCounter = 0;
                                          Interlocked.Increment(ref WorkersBusy);
 
 
@@ -318,11 +318,11 @@ namespace website_spelling_checker
                                      catch
                                      {
 
-                                         if (SemiBigCounter >= 6 && WorkersBusy == 0)
+                                         if (EmptyPollCounter >= 6 && WorkersBusy == 0)
                                          {
                                              break;
                                          }
-                                         SemiBigCounter = SemiBigCounter + 1;
+                                         EmptyPollCounter = EmptyPollCounter + 1;
                                          Thread.Sleep(500);
                                          continue;
 
@@ -385,7 +385,7 @@ namespace website_spelling_checker
                              }
                          }, TaskCreationOptions.LongRunning);
 
-                         MembasePromptTaskList.Add(MembasePromptTask);
+                         CrawlWorkerTaskList.Add(CrawlWorkerTask);
                          // Starts are staggered 100 ms apart so workers do not all hit the site at
                          // the same moment.
                          Thread.Sleep(100);
@@ -396,7 +396,7 @@ namespace website_spelling_checker
                          Thread.Sleep(100);
                          //find all tasks in the list and see if they have completed..
                          bool allTaskscompleted = true;
-                         foreach (var task in MembasePromptTaskList)
+                         foreach (var task in CrawlWorkerTaskList)
                          {
                              if (task.IsCompleted == false)
                              {
