@@ -208,7 +208,7 @@ namespace website_spelling_checker
             try
             {
                 // A host that does not resolve is refused here, before any crawl tasks start.
-                var ipHostInfo = Dns.GetHostEntry(host);
+                Dns.GetHostEntry(host);
             }
             catch (Exception)
             {
